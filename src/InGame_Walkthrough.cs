@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it holds no state and does nothing at runtime.
+/// </summary>
+public class InGame_Walkthrough : MonoBehaviour
+{
+	
+}

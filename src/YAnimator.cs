@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class YAnimator : MonoBehaviour {
+
+	public float passedTime;
+	public float yOffset;
+	public float speed;
+
+
+	Vector3 normalPosition;
+
+	void Start()
+	{
+		normalPosition = transform.position;
+	}
+
+
+	void Update()
+	{
+		passedTime += Time.deltaTime * speed;
+
+		// The object bobs within ±yOffset of its start, one cycle every 2π/speed seconds.
+		transform.position = normalPosition + Vector3.up * yOffset * Mathf.Sin (passedTime);
+	}
+
+
+
+}
