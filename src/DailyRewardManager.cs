@@ -56,12 +56,14 @@ public class DailyRewardManager : MonoBehaviour {
 		print (PlayerPrefs.GetFloat ("CurrentVersion", 0f));
 
 		// The update notice shows only when a version was stored before and it is older than the
-		// running build; a first install stores nothing, reads 0 and goes straight to the reward
-		// check. The reward check is then deferred until the notice is dismissed.
+		// running build; otherwise (a first install reads 0) the running version is stored and the
+		// reward check follows at once. With the notice, the check waits until it is dismissed.
 		if (PlayerPrefs.GetFloat ("CurrentVersion", 0f) < float.Parse (Application.version) && PlayerPrefs.GetFloat ("CurrentVersion", 0f) != 0f) {
 			UpdatePopup.SetActive (true);
 		} else {
 			UpdatePopup.SetActive (false);
+			PlayerPrefs.SetFloat ("CurrentVersion", float.Parse (Application.version));
+			PlayerPrefs.Save ();
 			CompareDates ();
 		}
 
@@ -119,9 +121,10 @@ public class DailyRewardManager : MonoBehaviour {
 			RewardButtons [2].CollectedReward ();
 			RewardButtons [3].CollectedReward ();
 			RewardButtons [4].CurrentReward ();
-			// RewardCollectDay is not set on this path, so analytics keep whatever day was last
-			// assigned.
 			RewardToGive = RewardButtons [4].RewardValue;
+			RewardCollectDay = RewardButtons [4].DayValue;
+			PlayerPrefs.SetInt ("Credits", PlayerPrefs.GetInt ("Credits", 0) + RewardToGive);
+			PlayerPrefs.Save ();
 		}
 		//Show the buttons
 		DailyRewardPoup.SetActive (true);

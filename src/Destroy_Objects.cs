@@ -11,6 +11,7 @@ public class Destroy_Objects : MonoBehaviour {
 
 	void Start () {
 		L = 0;
+		Destroy_Component ();
 	}
 
 	/// <summary>
@@ -32,13 +33,11 @@ public class Destroy_Objects : MonoBehaviour {
 			print ("Component is being added from : " + Obj.name);
 			Objs.Add (Obj);
 			Obj.gameObject.SetActive (false);
+			Invoke ("Destroy_Component", 0.02f);
 		} else {
 			CancelInvoke ("Destroy_Component");
 			print ("Object not found");
 			this.enabled = false;
 		}
-
-		// This reschedules even after CancelInvoke, so the search repeats every 0.02 s.
-		Invoke ("Destroy_Component", 0.02f);
 	} //Destroy_Component
 }

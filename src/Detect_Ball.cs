@@ -23,6 +23,8 @@ public class Detect_Ball : MonoBehaviour
 		{
 			if(!RB)
 				RB = C.GetComponent<Rigidbody> ();
+			if(!IC)
+				IC = FindObjectOfType<Input_Control> ();
 			
 			RetainedForce = RB.velocity.magnitude;
 

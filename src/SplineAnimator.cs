@@ -9,6 +9,7 @@ public class SplineAnimator : MonoBehaviour {
 	public WrapMode wrapMode = WrapMode.Once;
 
 	public UI_Manager UIManagerRef;
+	bool Handed_Over;
 
 
 
@@ -25,6 +26,12 @@ public class SplineAnimator : MonoBehaviour {
 		transform.position = spline.GetPositionOnSpline(WrapValue(passedTime + offSet * Time.deltaTime, 0.0f, 1.0f, wrapMode));
 
 		transform.rotation = spline.GetOrientationOnSpline (WrapValue (passedTime + offSet * Time.deltaTime, 0.0f, 1.0f, wrapMode));
+
+		// At the end of the spline the gameplay screen takes over, once.
+		if (!Handed_Over && passedTime >= 1.0f) {
+			Handed_Over = true;
+			UIManagerRef.On_Click_Resume ();
+		}
 
 	}
 
