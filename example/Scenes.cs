@@ -157,7 +157,11 @@ public static class Scenes {
 		Go.B1 = Btn ("Button_Tester_1", G, Go.ContinueFromTester);
 		Go.B2 = Btn ("Button_Tester_2", G, Go.ContinueFromTester);
 
-		Obj ("InstantiateMusic").AddComponent<InstantiateMusic> ().MusicMan = Engine.MakePrefab (() => Sound ("Music"));
+		Obj ("InstantiateMusic").AddComponent<InstantiateMusic> ().MusicMan = Engine.MakePrefab (() => {
+			GameObject Music = Sound ("Music");
+			Music.AddComponent<DontDestroy_OnLOad> ();
+			return Music;
+		});
 	}
 
 	// ===================== 1: MAIN MENU =====================
@@ -201,6 +205,7 @@ public static class Scenes {
 		Obj ("AdMob_Rewarded").AddComponent<ActivateAdMobRewarded> ();
 		Obj ("Environment_Spawner").AddComponent<Instantiate_Environment> ().Env = Engine.MakePrefab (() => {
 			GameObject E = new GameObject ("Environment");
+			E.AddComponent<DontDestroy_OnLOad> ();
 			Obj ("Trees", E);
 			return E;
 		});
@@ -505,7 +510,7 @@ public static class Scenes {
 		Solid ("Wall_Left", T, new Vector3 (-1.55f, 0.1f, Length / 2f), new Vector3 (0.1f, 0.3f, Length + 4f), 9);
 		Solid ("Wall_Right", T, new Vector3 (1.55f, 0.1f, Length / 2f), new Vector3 (0.1f, 0.3f, Length + 4f), 9);
 		Solid ("Wall_End", T, new Vector3 (0f, 0.1f, Length + 2f), new Vector3 (3.2f, 0.3f, 0.1f), 9);
-		Solid ("Bridge", T, new Vector3 (0f, 1.5f, 0.5f), new Vector3 (3f, 0.2f, 0.3f), 0);
+		Solid ("Bridge", T, new Vector3 (0f, 1.2f, 1f), new Vector3 (3f, 0.6f, 0.3f), 0);
 
 		GameObject Hole = Obj ("Hole", T, new Vector3 (0f, 0.1f, Length), Vector3.one);
 		Hole.AddComponent<AudioSource> ();
