@@ -41,6 +41,9 @@ public static class Scenes {
 		GameObject G = new GameObject (Name);
 		if (Parent) {
 			G.transform.SetParent (Parent.transform);
+			G.transform.localPosition = Vector3.zero;
+			G.transform.localRotation = Quaternion.identity;
+			G.transform.localScale = Vector3.one;
 		}
 		G.SetActive (Active);
 		return G;
