@@ -232,7 +232,7 @@ public static class Scenes {
 		Store_Script St = S.AddComponent<Store_Script> ();
 		St.ColText_Selected = Color.white;
 		St.ColText_NotSelected = Grey;
-		St.PriceBall = 200;
+		St.PriceBall = 100;
 		St.PriceTrack = 400;
 		St.PriceLaser = 50;
 		St.PriceGhost = 75;

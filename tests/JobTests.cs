@@ -134,7 +134,7 @@ public class JobTests {
 		Game.Start ("wait 4");
 		Game.Pref ("Credits", 500);
 		Game.Do ("load 2", "click Button_Next_Ball", "click Button_BallPurchase");
-		Assert.Equal (300, Game.Pref ("Credits"));
+		Assert.Equal (400, Game.Pref ("Credits"));
 		Assert.Equal (1, Game.Pref ("Ball_2_Status"));
 		Assert.Equal (2, Game.Pref ("Selected_Ball"));
 		Assert.Contains ("button Button_BallSelected", Game.Screen ());

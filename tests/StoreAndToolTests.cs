@@ -7,8 +7,8 @@ using Xunit;
 public class StoreAndToolTests {
 
 	[Theory]
-	[InlineData (199, 199, 0)]
-	[InlineData (200, 0, 1)]
+	[InlineData (99, 99, 0)]
+	[InlineData (100, 0, 1)]
 	public void Ball_purchase_needs_enough_coins_and_equal_is_enough (int Credits, int Left, int Owned) {
 		Game.Start ("wait 4");
 		Game.Pref ("Credits", Credits);
