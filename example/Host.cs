@@ -32,10 +32,14 @@ public static class Host {
 		Console.WriteLine ("> " + string.Join (" ", W));
 		try {
 			return Run (W);
-		} catch (FormatException) {
+		} catch (Exception E) when (E is FormatException || E is ArgumentException || E is InvalidCastException || E is OverflowException) {
 			Console.WriteLine ("Not a value: " + string.Join (" ", W));
 		} catch (IndexOutOfRangeException) {
 			Console.WriteLine ("Missing a value: " + string.Join (" ", W));
+		} catch (Exception E) {
+			// A script error in a tap is printed and kept, as the engine does, and the run goes on.
+			Engine.Errors.Add (E);
+			Console.Error.WriteLine (E.GetType ().Name + ": " + E.Message);
 		}
 		return true;
 	}
