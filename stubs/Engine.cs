@@ -106,7 +106,7 @@ namespace UnityEngine
 			Input.BeginFrame ();
 			Time.deltaTime = FrameTime * Time.timeScale;
 			foreach (GameObject g in World ())
-				if (g.activeInHierarchy) Awaken (g);
+				if (g.transform.parent == null && g.activeInHierarchy) Awaken (g);
 			foreach (MonoBehaviour b in Behaviours ()) EnsureStarted (b);
 			if (Time.timeScale > 0f) {
 				Call ("FixedUpdate");
@@ -133,7 +133,7 @@ namespace UnityEngine
 			List<GameObject> made = built;
 			built = null;
 			foreach (GameObject g in made)
-				if (g.inWorld && g.activeInHierarchy) Awaken (g);
+				if (g.inWorld && g.transform.parent == null && g.activeInHierarchy) Awaken (g);
 			op.isDone = true;
 		}
 
