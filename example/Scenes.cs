@@ -450,11 +450,11 @@ public static class Scenes {
 		IC.ImPower_Right = IC.SliderRight.GetComponentsInChildren<Image> () [0];
 		IC.SliderLeftGlow = IC.ImPower_Left;
 		IC.SliderRightGlow = IC.ImPower_Right;
-		GameObject Output = Obj ("OutputVector");
+		GameObject Output = Obj ("OutputVector", null, false);
 		IC.OutputVector = Output.transform;
 		Output.AddComponent<SphereCollider> ().radius = 0.1f;
 		IC.EndVector = Obj ("EndVector", Output).transform;
-		IC.LR = Obj ("Prediction_Line").AddComponent<LineRenderer> ();
+		IC.LR = Obj ("Prediction_Line", null, false).AddComponent<LineRenderer> ();
 		IC.HitDetector = Obj ("HitDetector").transform;
 		IC.HitBallPosition = Obj ("HitBallPosition", IC.HitDetector.gameObject).transform;
 		IC.HitBallPosition.localPosition = new Vector3 (0f, 0f, 0.1f);

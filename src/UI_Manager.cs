@@ -741,7 +741,7 @@ public class UI_Manager : MonoBehaviour {
 		PlayerPrefs.Save ();
 
 		T_Level_Completed.text = "Level " + Selected_Level + " Completed";
-		if (Selected_Level == MaxLevels && PlayerPrefs.GetInt ("RequestedForMoreLevels", 0) == 1) 
+		if (Selected_Level == MaxLevels && PlayerPrefs.GetInt ("RequestedForMoreLevels", 0) == 0) 
 		{
 			prompt_new_levels.SetActive (true);
 		}

@@ -60,6 +60,7 @@ public class PlayRuleTests {
 		Assert.Equal (0, Game.Pref ("TotalLasers"));
 		Game.Level (1);
 		Assert.False (Game.Find<Input_Control> ().isPredctionLine);
+		Assert.False (Game.Find<Input_Control> ().LR.gameObject.activeSelf);
 	}
 
 	[Fact]

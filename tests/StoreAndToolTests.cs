@@ -34,14 +34,15 @@ public class StoreAndToolTests {
 	}
 
 	[Fact]
-	public void Billing_unlocks_only_when_the_store_reports_a_purchase () {
+	public void Last_level_asks_for_more_levels_until_yes_and_billing_unlocks_only_when_paid () {
 		Game.Start ("wait 4");
-		Game.Pref ("RequestedForMoreLevels", 1);
-		Game.Level (3, "key Space", "wait 2.6");
+		Assert.Contains ("button Button_Levels_Yes", Game.Level (3, "key Space", "wait 2.6", "screen"));
 		Assert.Contains ("Purchase of all_levels failed: unpaid", Game.Do ("click Button_Buy_All_Levels"));
 		Assert.Equal (0, Game.Pref ("Purchase_All_Levels"));
 		Billing.paid = true;
-		Game.Do ("click Button_Buy_All_Levels", "load 2", "click Button_Unlock_All");
+		Game.Do ("click Button_Buy_All_Levels", "click Button_Levels_Yes");
+		Assert.DoesNotContain ("Button_Levels_Yes", Game.Level (3, "key Space", "wait 2.6", "screen"));
+		Game.Do ("load 2", "click Button_Unlock_All");
 		Assert.Equal (1, Game.Pref ("Purchase_All_Levels"));
 		Assert.Equal (1, Game.Pref ("Purchase_All_Balls"));
 		Assert.Equal (1, Game.Pref ("Ball_3_Status"));
