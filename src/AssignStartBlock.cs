@@ -30,9 +30,9 @@ public class AssignStartBlock : MonoBehaviour {
 		} else {
 			StartObj = SP.transform.parent.parent.parent;
 		}
-		SP.transform.SetParent (StartObj); //Attach the start point to Parent
 
 		if (StartObj && StartObj.name.Contains ("Start")) {
+			SP.transform.SetParent (StartObj); //Attach the start point to Parent
 			GameObject Obj = (GameObject)Instantiate (Piece);
 			Obj.name = Piece.name;
 			Obj.transform.SetParent (StartObj);

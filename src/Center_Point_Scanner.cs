@@ -21,7 +21,9 @@ public class Center_Point_Scanner : MonoBehaviour {
 	void Update () {
 		if (Start_Scaning) {
 			transform.Translate (0f, 0f, Speed * Time.deltaTime);
-			if (Physics.Raycast (transform.position, Vector3.down, out H)) {
+			RaycastHit Hit;
+			if (Physics.Raycast (transform.position, Vector3.down, out Hit)) {
+				H = Hit;
 				if (!Edge_Started) {
 					Edge_Started = true;
 					if (Global_Axis == Axis.X) {

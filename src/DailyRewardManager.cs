@@ -95,8 +95,8 @@ public class DailyRewardManager : MonoBehaviour {
 	} //CompareDates
 
 	/// <summary>
-	/// Credits for today's reward are added here, when the popup opens, not when it is collected.
-	/// Doubling only adds the same amount a second time.
+	/// Only today's reward is chosen here; its credits are added when it is collected. Doubling
+	/// adds the same amount a second time.
 	/// </summary>
 	void ShowDailyRewardPopup() {
 		// Up to four collected rewards, the button whose DayValue is one past the count is
@@ -109,8 +109,6 @@ public class DailyRewardManager : MonoBehaviour {
 					RewardButtons [i].CurrentReward ();
 					RewardToGive = RewardButtons [i].RewardValue;
 					RewardCollectDay = RewardButtons [i].DayValue;
-					PlayerPrefs.SetInt ("Credits", PlayerPrefs.GetInt ("Credits", 0) + RewardToGive);
-					PlayerPrefs.Save ();
 				} else if (RewardButtons [i].DayValue > (CollectedRewards + 1)) {
 					RewardButtons [i].NextReward ();
 				}
@@ -123,8 +121,6 @@ public class DailyRewardManager : MonoBehaviour {
 			RewardButtons [4].CurrentReward ();
 			RewardToGive = RewardButtons [4].RewardValue;
 			RewardCollectDay = RewardButtons [4].DayValue;
-			PlayerPrefs.SetInt ("Credits", PlayerPrefs.GetInt ("Credits", 0) + RewardToGive);
-			PlayerPrefs.Save ();
 		}
 		//Show the buttons
 		DailyRewardPoup.SetActive (true);
@@ -140,10 +136,12 @@ public class DailyRewardManager : MonoBehaviour {
 	/// </summary>
 	public void CollectDailyReward(bool FromDoubled) {
 		CollectedRewards ++;
+		PlayerPrefs.SetInt ("Credits", PlayerPrefs.GetInt ("Credits", 0) + RewardToGive);
 		PlayerPrefs.SetInt ("CollectedRewards", CollectedRewards);
 		PlayerPrefs.SetInt ("RewardDay", TodayDay);
 		PlayerPrefs.SetInt ("RewardMonth", TodayMonth);
 		PlayerPrefs.SetInt ("RewardYear", TodayYear);
+		PlayerPrefs.Save ();
 		//=========== LOG RETENTION ===========
 		if (CollectedRewards >= 5) {
 			AnalyticsManager.LogEvent_GA ("DailyRewards_FivePlus", "RewardDay", CollectedRewards);

@@ -44,6 +44,7 @@ public class GlobalShare : MonoBehaviour {
 		// frame.
 		yield return new WaitForEndOfFrame ();
 
+		if (screenTexture) Destroy (screenTexture);
 		screenTexture = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, true);
 
 		screenTexture.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);

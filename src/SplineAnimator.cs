@@ -23,12 +23,12 @@ public class SplineAnimator : MonoBehaviour {
 		// full spline takes 10 s.
 		passedTime += Time.deltaTime * speed;
 
-		transform.position = spline.GetPositionOnSpline(WrapValue(passedTime + offSet * Time.deltaTime, 0.0f, 1.0f, wrapMode));
+		transform.position = spline.GetPositionOnSpline(WrapValue(passedTime + offSet, 0.0f, 1.0f, wrapMode));
 
-		transform.rotation = spline.GetOrientationOnSpline (WrapValue (passedTime + offSet * Time.deltaTime, 0.0f, 1.0f, wrapMode));
+		transform.rotation = spline.GetOrientationOnSpline (WrapValue (passedTime + offSet, 0.0f, 1.0f, wrapMode));
 
 		// At the end of the spline the gameplay screen takes over, once.
-		if (!Handed_Over && passedTime >= 1.0f) {
+		if (!Handed_Over && passedTime + offSet >= 1.0f) {
 			Handed_Over = true;
 			UIManagerRef.On_Click_Resume ();
 		}

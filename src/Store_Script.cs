@@ -541,13 +541,13 @@ public class Store_Script : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each call adds exactly one unit. The new count is written to PlayerPrefs, but the save is
-	/// left to the caller's earlier or later Save call.
+	/// Each call adds exactly one unit. The new count is written to PlayerPrefs and saved.
 	/// </summary>
 	void Add_Laser ()
 	{
 		TotalLasers ++;											//increase stock
 		PlayerPrefs.SetInt ("TotalLasers" , TotalLasers);
+		PlayerPrefs.Save ();
 		Check_Laser ();
 	}
 
@@ -599,6 +599,7 @@ public class Store_Script : MonoBehaviour
 	{
 		TotalGhosts ++;											//increase stock
 		PlayerPrefs.SetInt ("TotalGhosts" , TotalGhosts);
+		PlayerPrefs.Save ();
 		Check_Ghost ();
 	}
 
@@ -648,6 +649,7 @@ public class Store_Script : MonoBehaviour
 	{
 		TotalJump ++;											//increase stock
 		PlayerPrefs.SetInt ("TotalJumps" , TotalJump);
+		PlayerPrefs.Save ();
 		Check_Jump ();
 	}
 

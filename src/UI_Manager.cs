@@ -753,7 +753,8 @@ public class UI_Manager : MonoBehaviour {
 
 		Panel_In_Game_UI.SetActive (false);
 
-		Ad.Show_Banner ();
+		if (!PoupRateUs.activeSelf)
+			Ad.Show_Banner ();
 
 		TxtLvlFB.gameObject.SetActive (true);
 		TxtLvlFB.text = "Level " + Selected_Level.ToString () + " Completed";

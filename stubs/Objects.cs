@@ -32,6 +32,7 @@ namespace UnityEngine
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Engine.Clone (original, position, rotation); }
 		public static T Instantiate<T> (T original) where T : Object { return (T)Engine.Clone (original, null, null); }
 
+		public static void Destroy (Object obj) { Engine.Destroy (obj); }
 		public static void DestroyImmediate (Object obj, bool allowDestroyingAssets) { Engine.Destroy (obj); }
 
 		public static T FindObjectOfType<T> () where T : Object

@@ -24,12 +24,16 @@ public class JobTests {
 		DailyRewardManager Daily = Game.Find<DailyRewardManager> ();
 		Assert.Equal (Daily.ColTBGCurrent, Daily.RewardButtons [0].ImBG.color);
 		Assert.Equal (Daily.ColTBGActive, Daily.RewardButtons [1].ImBG.color);
-		Assert.Equal (50, Game.Pref ("Credits"));
+		Assert.Equal (0, Game.Pref ("Credits"));
+		Game.Do ("load 1");
+		Assert.Equal (0, Game.Pref ("Credits"));
 		Assert.Contains ("AdMob: banner shown", Game.Do ("click Button_Collect"));
+		Assert.Equal (50, Game.Pref ("Credits"));
 		Assert.Equal (1, Game.Pref ("CollectedRewards"));
 		Assert.Equal (DateTime.Today.Day, Game.Pref ("RewardDay"));
-		Game.Do ("load 1");
-		Assert.DoesNotContain ("Button_Collect", Game.Screen ());
+		Host.Start (Application.persistentDataPath);
+		Assert.DoesNotContain ("Button_Collect", Game.Do ("wait 4", "screen"));
+		Assert.Equal (50, Game.Pref ("Credits"));
 	}
 
 	[Fact]

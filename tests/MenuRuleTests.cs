@@ -47,6 +47,7 @@ public class MenuRuleTests {
 		Assert.Equal (Daily.ColTBGCurrent, Daily.RewardButtons [2].ImBG.color);
 		Assert.Equal (Daily.ColTextActive, Daily.RewardButtons [3].TxtReward.color);
 		Assert.Equal (Daily.ColTBGActive, Daily.RewardButtons [4].ImBG.color);
+		Game.Do ("click Button_Collect");
 		Assert.Equal (150, Game.Pref ("Credits"));
 	}
 
@@ -58,7 +59,7 @@ public class MenuRuleTests {
 		DailyRewardManager Daily = Game.Find<DailyRewardManager> ();
 		Assert.Equal (Daily.ColTBGInActive, Daily.RewardButtons [3].ImBG.color);
 		Assert.Equal (Daily.ColTBGCurrent, Daily.RewardButtons [4].ImBG.color);
-		Assert.Equal (300, Game.Pref ("Credits"));
+		Assert.Equal (0, Game.Pref ("Credits"));
 		Game.Do ("click Button_Double_Video");
 		Assert.Equal (600, Game.Pref ("Credits"));
 		Assert.Contains ("DailyReward | Doubled |  | 5", Analytics.Events);
@@ -68,7 +69,7 @@ public class MenuRuleTests {
 	[Fact]
 	public void Doubling_needs_a_finished_video_or_the_AdMob_fallback () {
 		Game.Start ("wait 4", "set Advertisement.videoResult Skipped", "click Button_Double_Video");
-		Assert.Equal (50, Game.Pref ("Credits"));
+		Assert.Equal (0, Game.Pref ("Credits"));
 		Assert.Equal (0, Game.Pref ("CollectedRewards"));
 
 		Game.Start ("set Advertisement.isFilled false", "wait 12");
@@ -99,7 +100,7 @@ public class MenuRuleTests {
 		Game.Start ("set Advertisement.isFilled false", "wait 10");
 		Assert.False (Ad.isRewardedVideoRequested);
 		Game.Do ("wait 2", "click Button_Video_Credits");
-		Assert.Equal (150, Game.Pref ("Credits"));
+		Assert.Equal (100, Game.Pref ("Credits"));
 		Assert.Contains ("text T_Popup_Credits_Added: 100 credits added", Game.Screen ());
 	}
 

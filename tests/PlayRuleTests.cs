@@ -9,8 +9,9 @@ public class PlayRuleTests {
 
 	[Fact]
 	public void Walkthrough_hands_over_at_its_end_once_and_speed_cycles () {
-		Game.Start ("wait 4", "load 3", "wait 1");
+		Game.Start ("wait 4", "load 3", "set SplineAnimator.offSet 0.5", "wait 1");
 		SplineAnimator Walk = Game.Find<SplineAnimator> ();
+		Assert.Equal (0f, Vector3.Distance (Walk.spline.GetPositionOnSpline (Walk.passedTime + 0.5f), Walk.transform.position), 2);
 		float Normal = Walk.speed;
 		Assert.Equal (0.08013f, Normal, 5);
 		Game.Do ("click Button_Speed");
@@ -20,7 +21,7 @@ public class PlayRuleTests {
 		Game.Do ("click Button_Speed");
 		Assert.Equal (Normal, Walk.speed, 5);
 		Assert.DoesNotContain ("Button_Pause", Game.Screen ());
-		Game.Do ("wait 12");
+		Game.Do ("wait 6");
 		Assert.Contains ("button Button_Pause", Game.Screen ());
 		Assert.Contains ("button Button_First_Buttons", Game.Screen ());
 		Game.Do ("click Button_Pause", "wait 3");

@@ -31,6 +31,9 @@ public class StoreAndToolTests {
 		Assert.Equal (1, Game.Pref ("TotalJumps"));
 		Assert.Contains ("text T_Counter_Laser: 1", Shown);
 		Assert.Equal (450, Game.Pref ("Credits"));
+		Host.Start (Application.persistentDataPath);
+		Assert.Equal (1, Game.Pref ("TotalLasers"));
+		Assert.Equal (1, Game.Pref ("TotalJumps"));
 	}
 
 	[Fact]
@@ -122,6 +125,9 @@ public class StoreAndToolTests {
 		Edge.Start_Scaning = true;
 		Game.Do ("wait 2");
 		Assert.True (Centre.Scan_Completed);
+		List<GameObject> Markers = Engine.World ().FindAll (G => G.name == "Particle_Pos(Clone)");
+		Assert.Equal (3, Markers.Count);
+		Assert.All (Markers, M => Assert.Equal (5f, M.transform.position.z, 1));
 		Assert.Equal (0f, PlayerPrefs.GetFloat ("X_Scanner"), 1);
 		Assert.InRange (PlayerPrefs.GetFloat ("Z_Particle_Pos"), -2f, -1.8f);
 		Game.Do ("add Scanner Set_My_Position", "set Set_My_Position.Set_Position true", "wait 0.02");
