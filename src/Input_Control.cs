@@ -139,7 +139,7 @@ public class Input_Control : MonoBehaviour
     {
         // Vertical aiming is only enabled for saved level indices above 2; SetInput_Buttons
         // applies the same threshold.
-        if(UnityEngine.PlayerPrefs.GetInt("Selected_Level", 0) > 2)
+        if(PlayerPrefs.GetInt("Selected_Level", 0) > 2)
         {
             IsAllowedVerticalSwipe = true;
         }
@@ -172,8 +172,8 @@ public class Input_Control : MonoBehaviour
         GameObject Temp = GameObject.Instantiate(Audio_Hit, Vector3.zero, Quaternion.identity) as GameObject;
         Hit_Sound = Temp.GetComponent<AudioSource>();
 
-        // -1 keeps the screen awake during play.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen awake during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         Power_Parent.SetActive(false);
 

@@ -76,6 +76,11 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public static class Input
 	{
 		static HashSet<KeyCode> queued = new HashSet<KeyCode> ();
