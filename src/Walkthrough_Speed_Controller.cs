@@ -49,7 +49,7 @@ public class Walkthrough_Speed_Controller : MonoBehaviour {
 
 	/// <summary>
 	/// Taps cycle Normal, Fast, Slow. Each scales the same Current_Speed, so changes never
-	/// compound. Fast is 1.5 times the base, not double.
+	/// compound. Fast is 1.5 times the base.
 	/// </summary>
 	public void Apply_Next_Speed()
 	{
@@ -57,7 +57,7 @@ public class Walkthrough_Speed_Controller : MonoBehaviour {
 		{
 			Speed_Type = 2;
 
-			Apply_Speed_Double ();
+			Apply_Speed_Fast ();
 		}
 		else if (Speed_Type == 2) 
 		{
@@ -89,7 +89,7 @@ public class Walkthrough_Speed_Controller : MonoBehaviour {
 
 		GetComponent<SplineAnimator> ().speed = New_Speed;
 	}
-	void Apply_Speed_Double()
+	void Apply_Speed_Fast()
 	{
 		New_Speed = Current_Speed * 1.5f;
 		TxtSpeed.text = "Speed : Fast";
