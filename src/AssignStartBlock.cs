@@ -33,7 +33,7 @@ public class AssignStartBlock : MonoBehaviour {
 
 		if (StartObj && StartObj.name.Contains ("Start")) {
 			SP.transform.SetParent (StartObj); //Attach the start point to Parent
-			GameObject Obj = (GameObject)Instantiate (Piece);
+			GameObject Obj = Instantiate (Piece);
 			Obj.name = Piece.name;
 			Obj.transform.SetParent (StartObj);
 			Obj.transform.localPosition = LocalPos;

@@ -54,7 +54,7 @@ public class TimeTrial_Test : MonoBehaviour {
 				T.text += "| ";
 				for (int j = 1; j <= Attempts; j++) {
 					string Timer = PlayerPrefs.GetFloat ("TimeTrialAttempt_Level_" + i.ToString () + "_Attempt_" + j.ToString ()).ToString ("F2");
-					T.text += string.Empty + Timer + " | ";
+					T.text += Timer + " | ";
 				}
 			}
 			if (i != 150) {
